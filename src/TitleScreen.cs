@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Audio;
 /// <summary>
 /// Title menu: one sausage per item with two forks per item, so forks holds 2 × sausages.Length

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Rewired.Integration.UnityUI;
 using Rewired;
-using Rewired.UI;
-using Rewired.Platforms;
 
 /// <summary>
 /// Moves the object along its own axes each frame and returns to the title screen once it leaves

@@ -1,0 +1,127 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The host's commands, one a line: a button press, hold, wait, type, set, show and scene.
+/// </summary>
+public static class Commands
+{
+    static readonly string[] buttons = { "up", "down", "left", "right", "action", "undo", "escape" };
+
+    /// <summary>
+    /// Runs one command line and returns what it prints, if anything.
+    /// </summary>
+    public static string Execute(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return string.Empty;
+        }
+        string rest = words.Length > 1 ? words[1] : string.Empty;
+        if (buttons.Contains(words[0]))
+        {
+            Hold(words[0], 0);
+            return string.Empty;
+        }
+        switch (words[0])
+        {
+            case "hold":
+                string[] hold = rest.Split(' ');
+                Hold(hold[0], Number(hold[1]));
+                return string.Empty;
+            case "wait":
+                Engine.Run(Number(rest));
+                return string.Empty;
+            case "type":
+                UnityEngine.Input.Type(rest + "\n");
+                Engine.Step();
+                return string.Empty;
+            case "set":
+                return Set(rest);
+            case "show":
+                return Show();
+            case "scene":
+                Application.LoadLevel(rest);
+                Engine.Step();
+                return string.Empty;
+            default:
+                return "unknown command: " + words[0];
+        }
+    }
+
+    static float Number(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// The button goes down for at least one frame, then comes up for one.
+    /// </summary>
+    static void Hold(string button, float seconds)
+    {
+        string action = button == "escape" ? "Escape" : button;
+        Rewired.ReInput.SetButton(action, true);
+        Engine.Step();
+        Engine.Run(seconds);
+        Rewired.ReInput.SetButton(action, false);
+        Engine.Step();
+    }
+
+    /// <summary>
+    /// An inspector edit: OBJECT.COMPONENT.FIELD VALUE, on an active object.
+    /// </summary>
+    static string Set(string rest)
+    {
+        string[] words = rest.Split(new[] { ' ' }, 2);
+        string[] path = words[0].Split('.');
+        var go = GameObject.Find(path[0]);
+        var component = go == null ? null : go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == path[1]);
+        if (component == null)
+        {
+            return "no " + path[0] + "." + path[1];
+        }
+        const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        FieldInfo field = component.GetType().GetField(path[2], flags);
+        PropertyInfo property = field == null ? component.GetType().GetProperty(path[2], flags) : null;
+        Type type = field != null ? field.FieldType : property != null ? property.PropertyType : null;
+        if (type == null)
+        {
+            return "no field " + path[2];
+        }
+        object value = Convert.ChangeType(words.Length > 1 ? words[1] : string.Empty, type, CultureInfo.InvariantCulture);
+        if (field != null)
+        {
+            field.SetValue(component, value);
+        }
+        else
+        {
+            property.SetValue(component, value);
+        }
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// The screen: each active object with its position and any text it shows.
+    /// </summary>
+    static string Show()
+    {
+        var screen = new StringBuilder();
+        screen.AppendLine("-- " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " at " + Time.timeSinceLevelLoad.ToString("F2", CultureInfo.InvariantCulture) + " s");
+        foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        {
+            screen.Append(go.name + " " + go.transform.position);
+            var text = go.GetComponent<TextMesh>();
+            if (text != null && text.text.Length > 0)
+            {
+                screen.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
+            }
+            screen.AppendLine();
+        }
+        return screen.ToString();
+    }
+}
