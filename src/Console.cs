@@ -176,7 +176,7 @@ public class Console : MonoBehaviour {
 				l.Add("Is something in your life making you sad?"); moodset.Add("feelsad");}
 		if(response.Contains("frustrated") || response.Contains("angry") || response.Contains("stupid") || response.Contains("fuck") || response.Contains("cunt") || response.Contains("shit")) {
 				l.Add("Do you often find yourself getting frustrated?"); moodset.Add("feelfrustrated"); }
-		if(response.Contains("ralvinex") || response.Contains("STEPHELIZA")) { l.Add("WE WERE DISCUSSING YOU-- NOT ME."); moodset.Add(string.Empty); }
+		if(response.Contains("ralvinex") || response.Contains("stepheliza")) { l.Add("WE WERE DISCUSSING YOU-- NOT ME."); moodset.Add(string.Empty); }
 		if(response.Contains("dana")) { l.Add("We were talking about you, not Dana."); moodset.Add(string.Empty);}
 		if(response.Contains("casey")) { l.Add("We were talking about you, not Casey."); moodset.Add(string.Empty);}
 		if(response.Contains("sorry")) { l.Add(Utility.Random(new string[] {"what do you regret?","Why do you feel the need to apologise?"})); moodset.Add(string.Empty);}

@@ -25,8 +25,8 @@ public class WobbleOffsets : MonoBehaviour
     {
         t += Time.deltaTime * speed;
         Vector2 addOffset = new Vector2(
-            axes.x * Mathf.PerlinNoise(t, 0) - 0.5f,
-            axes.y * Mathf.PerlinNoise(t, 10) - 0.5f);
+            axes.x * (Mathf.PerlinNoise(t, 0) - 0.5f),
+            axes.y * (Mathf.PerlinNoise(t, 10) - 0.5f));
         mat.mainTextureOffset = offset + amount * addOffset;
     }
 }
