@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
@@ -39,6 +40,8 @@ public static class Commands
                 return string.Empty;
             case "type":
                 UnityEngine.Input.Type(rest + "\n");
+                // A second frame draws what the first one answered.
+                Engine.Step();
                 Engine.Step();
                 return string.Empty;
             case "set":
@@ -106,7 +109,8 @@ public static class Commands
     }
 
     /// <summary>
-    /// The screen: each active object with its position and any text it shows.
+    /// The screen: each active object with its position and any text it shows, rich-text colour
+    /// tags left out as the screen leaves them out.
     /// </summary>
     static string Show()
     {
@@ -118,7 +122,7 @@ public static class Commands
             var text = go.GetComponent<TextMesh>();
             if (text != null && text.text.Length > 0)
             {
-                screen.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
+                screen.Append(" \"" + Regex.Replace(text.text, "</?color[^>]*>", string.Empty).Replace("\n", "\\n") + "\"");
             }
             screen.AppendLine();
         }

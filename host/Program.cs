@@ -13,6 +13,8 @@ public static class Program
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         Scenes.Install();
         Engine.LoadScene(args.Length > 0 ? args[0] : "IntroBlack");
+        // The first frame, so that the screen is drawn before the first command.
+        Engine.Step();
         string line;
         while (!Scenes.Quit && (line = System.Console.ReadLine()) != null)
         {
