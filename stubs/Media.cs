@@ -28,7 +28,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool playOnAwake = true;
-		public bool loop;
 		public float spatialBlend;
 		public AudioRolloffMode rolloffMode;
 		public float minDistance = 1f;
@@ -61,8 +60,8 @@ namespace UnityEngine
 			if (!isPlaying) return;
 			time += Engine.FrameTime;
 			if (time < clip.length) return;
-			time = loop ? time - clip.length : 0;
-			isPlaying = loop;
+			time = 0;
+			isPlaying = false;
 		}
 	}
 
@@ -83,12 +82,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value)
 		{
 			floats[name] = value;
-		}
-
-		public float GetFloat(string name)
-		{
-			float value;
-			return floats.TryGetValue(name, out value) ? value : 0;
 		}
 	}
 
