@@ -21,18 +21,12 @@ public static class ProcGameLogic
         int forkx = gs.px + dx[gs.pdir];
         int forky = gs.py + dy[gs.pdir];
 
-        if (dir == gs.pdir)
+        if (dir == gs.pdir || dir == (gs.pdir ^ 1))
         {
-            if (!Push(next, forkx + dx[dir], forky + dy[dir], dir, moved))
-            {
-                return null;
-            }
-            next.px += dx[dir];
-            next.py += dy[dir];
-        }
-        else if (dir == (gs.pdir ^ 1))
-        {
-            if (!Push(next, gs.px + dx[dir], gs.py + dy[dir], dir, moved))
+            // Forward pushes what is beyond the fork, backward what is behind the player.
+            int fromx = dir == gs.pdir ? forkx : gs.px;
+            int fromy = dir == gs.pdir ? forky : gs.py;
+            if (!Push(next, fromx + dx[dir], fromy + dy[dir], dir, moved))
             {
                 return null;
             }
