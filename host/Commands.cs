@@ -33,13 +33,24 @@ public static class Commands
         {
             case "hold":
                 string[] hold = rest.Split(' ');
-                Hold(hold[0], Number(hold[1]));
+                float seconds;
+                if (hold.Length != 2 || !(buttons.Contains(hold[0]) || Enum.IsDefined(typeof(KeyCode), hold[0])) || !Number(hold[1], out seconds))
+                {
+                    return "usage: hold BUTTON|KEY SECONDS";
+                }
+                Hold(hold[0], seconds);
                 return string.Empty;
             case "wait":
-                Engine.Run(Number(rest));
+                if (!Number(rest, out seconds))
+                {
+                    return "usage: wait SECONDS";
+                }
+                Engine.Run(seconds);
                 return string.Empty;
             case "type":
-                UnityEngine.Input.Type(rest + "\n");
+                // -n holds back the Enter; \b is a backspace.
+                bool enter = !rest.StartsWith("-n ");
+                UnityEngine.Input.Type((enter ? rest : rest.Substring(3)).Replace("\\b", "\b") + (enter ? "\n" : string.Empty));
                 // A second frame draws what the first one answered.
                 Engine.Step();
                 Engine.Step();
@@ -57,22 +68,33 @@ public static class Commands
         }
     }
 
-    static float Number(string text)
+    static bool Number(string text, out float value)
     {
-        return float.Parse(text, CultureInfo.InvariantCulture);
+        return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 
     /// <summary>
-    /// The button goes down for at least one frame, then comes up for one.
+    /// The button or key goes down for at least one frame, then comes up for one.
     /// </summary>
-    static void Hold(string button, float seconds)
+    static void Hold(string name, float seconds)
     {
-        string action = button == "escape" ? "Escape" : button;
-        Rewired.ReInput.SetButton(action, true);
+        Press(name, true);
         Engine.Step();
         Engine.Run(seconds);
-        Rewired.ReInput.SetButton(action, false);
+        Press(name, false);
         Engine.Step();
+    }
+
+    static void Press(string name, bool down)
+    {
+        if (buttons.Contains(name))
+        {
+            Rewired.ReInput.SetButton(name == "escape" ? "Escape" : name, down);
+        }
+        else
+        {
+            UnityEngine.Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), name), down);
+        }
     }
 
     /// <summary>
@@ -82,6 +104,10 @@ public static class Commands
     {
         string[] words = rest.Split(new[] { ' ' }, 2);
         string[] path = words[0].Split('.');
+        if (path.Length != 3)
+        {
+            return "usage: set OBJECT.COMPONENT.FIELD VALUE";
+        }
         var go = GameObject.Find(path[0]);
         var component = go == null ? null : go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == path[1]);
         if (component == null)
@@ -96,7 +122,15 @@ public static class Commands
         {
             return "no field " + path[2];
         }
-        object value = Convert.ChangeType(words.Length > 1 ? words[1] : string.Empty, type, CultureInfo.InvariantCulture);
+        object value;
+        try
+        {
+            value = Convert.ChangeType(words.Length > 1 ? words[1] : string.Empty, type, CultureInfo.InvariantCulture);
+        }
+        catch (Exception)
+        {
+            return "cannot read \"" + (words.Length > 1 ? words[1] : string.Empty) + "\" as " + type.Name;
+        }
         if (field != null)
         {
             field.SetValue(component, value);

@@ -110,6 +110,7 @@ public static class Scenes
         MainCamera();
         var root = Obj("TitleScreen");
         var title = root.AddComponent<TitleScreen>();
+        Obj("Rumbler").AddComponent<Rumbler>();
         var setter = Obj("Environment").AddComponent<EnvironmentSetter>();
         setter.bbqsOn = true;
         title.setter = setter;
@@ -170,6 +171,7 @@ public static class Scenes
         MainCamera();
         var root = Obj("ProfileSelect");
         var select = root.AddComponent<SlotSelect>();
+        Obj("Rumbler").AddComponent<Rumbler>();
         var everythingelse = Obj("everythingelse", root);
         var confirm = Obj("confirm", root);
         confirm.SetActive(false);
@@ -211,6 +213,7 @@ public static class Scenes
         MainCamera();
         var root = Obj("OptionsMenu");
         var options = root.AddComponent<OptionsMenu>();
+        Obj("Rumbler").AddComponent<Rumbler>();
         options.mixer = Mixer;
         options.asource = Source(root);
         options.blip = Clip("blip");

@@ -242,19 +242,24 @@ public class Console : MonoBehaviour {
 		asource.PlayOneShot(aclip, answervol);
 		// Overwrites the "..." placeholder instead of adding a line.
 		display[0] = "=====================================================";
+		changed = true;
 		yield return new WaitForSeconds(0.05f);
 		asource.PlayOneShot(aclip, answervol);
 		display.Add (" Ralvinex's Sausage Roll hint system - ralvinex online");
+		changed = true;
 		yield return new WaitForSeconds(0.05f);
 		asource.PlayOneShot(aclip, answervol);
 		display.Add ("=====================================================");
+		changed = true;
 		yield return new WaitForSeconds(0.05f);
 		asource.PlayOneShot(aclip, answervol);
 		display.Add ("establishing connection...");
+		changed = true;
 		yield return new WaitForSeconds(0.05f);
 		asource.PlayOneShot(aclip, answervol);
 		display.Add (">Hey, I'm Ralvinex. How can I help you?");
 		display.Add ("_");
+		changed = true;
 		
 		booting = false;
 	}
@@ -273,6 +278,7 @@ public class Console : MonoBehaviour {
 			question = new string (a);
 		}
 		display[display.Count-1] = question + "_";
+		changed = true;
 	}
 
 	void RedrawTextMesh() {

@@ -41,8 +41,8 @@ public class EscMenuContainer : MonoBehaviour
 
 	public void OpenMenu()
 	{
-		// Remembers the text visibility so CloseMenu can restore it.
-		oldvisible = textholder.activeSelf;
+		// Remembers the text visibility on the first open so CloseMenu can restore it.
+		if (!SceneContainer.activeSelf) oldvisible = textholder.activeSelf;
 		textholder.SetActive(false);
 		SceneContainer.SetActive(true);
 		EscMenuGO.SetActive (true);

@@ -143,24 +143,61 @@ namespace UnityEngine
 	}
 
 	/// <summary>Kept in memory for the run.</summary>
+	/// <summary>
+	/// Kept between runs in $HOME/.config/unity3d/prefs, one "key=value" a line: read on first use,
+	/// written on each SetInt.
+	/// </summary>
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+		static Dictionary<string, int> ints;
+
+		static string FilePath
+		{
+			get { return Environment.GetEnvironmentVariable("HOME") + "/.config/unity3d/prefs"; }
+		}
+
+		static Dictionary<string, int> Ints()
+		{
+			if (ints == null)
+			{
+				ints = new Dictionary<string, int>();
+				if (File.Exists(FilePath))
+				{
+					foreach (string line in File.ReadAllLines(FilePath))
+					{
+						string[] pair = line.Split('=');
+						ints[pair[0]] = int.Parse(pair[1]);
+					}
+				}
+			}
+			return ints;
+		}
 
 		public static int GetInt(string key, int defaultValue)
 		{
 			int value;
-			return ints.TryGetValue(key, out value) ? value : defaultValue;
+			return Ints().TryGetValue(key, out value) ? value : defaultValue;
 		}
 
 		public static void SetInt(string key, int value)
 		{
-			ints[key] = value;
+			Ints()[key] = value;
+			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+			var lines = new List<string>();
+			foreach (var pair in ints)
+			{
+				lines.Add(pair.Key + "=" + pair.Value);
+			}
+			File.WriteAllLines(FilePath, lines);
 		}
 
 		public static void DeleteAll()
 		{
-			ints.Clear();
+			ints = null;
+			if (File.Exists(FilePath))
+			{
+				File.Delete(FilePath);
+			}
 		}
 	}
 

@@ -34,11 +34,13 @@ public static class Play
     }
 
     /// <summary>
-    /// Resets the engine and the game's statics, then builds the scene; runs no frame.
+    /// Resets the engine and the game's statics, with HOME in a folder of the test's own, then
+    /// builds the scene; runs no frame.
     /// </summary>
     public static void Start(string scene, Action before = null)
     {
         Directory.SetCurrentDirectory(Root);
+        Environment.SetEnvironmentVariable("HOME", TempDir());
         Engine.Reset();
         Log.Clear();
         Debug.output = Log.Add;

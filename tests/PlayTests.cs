@@ -103,7 +103,9 @@ public class PlayTests
         Play.Do("undo");
         Assert.True(Menu().EscMenuGO.activeSelf);
         Assert.Equal(1, Menu().selection);
-        Play.Do("action", "wait 0.2", "action", "wait 0.6");
+        Play.Do("escape");
+        Assert.NotNull(Play.Find("leveltext"));
+        Play.Do("escape", "down", "action", "wait 0.2", "action", "wait 0.6");
         Assert.Equal("WorldExplore", Play.Scene);
         Assert.Equal(1, Game().gamestate.sausagescooked);
     }
@@ -132,9 +134,9 @@ public class PlayTests
         Play.Start("WorldExplore");
         Engine.Run(0.4f);
         Assert.True(Hint().booting == false);
+        Assert.Contains(">Hey, I'm Ralvinex. How can I help you?", Screen());
         Assert.Equal("WE WERE DISCUSSING YOU-- NOT ME.", Ask("Stepheliza"));
         Assert.Equal("We were talking about you, not Dana.", Ask("dana"));
-        Assert.Contains(">Hey, I'm Ralvinex. How can I help you?", Screen());
         Play.Do("type cls", "wait 0.05");
         Assert.Equal(new[] { "_", string.Empty }, Screen());
         Play.Do("type credits", "wait 1");
@@ -157,14 +159,12 @@ public class PlayTests
         answer = Ask("please");
         Assert.True(answer == "are you sure?" || answer.StartsWith("If someone asked you for a hint"), answer);
 
-        UnityEngine.Input.Type("ab\b");
+        UnityEngine.Input.Type("ab");
         Engine.Run(0.05f);
-        Assert.Equal("a_", Screen()[Screen().Length - 2]);
-        UnityEngine.Input.Type("\b" + new string('x', 35) + "yz");
-        Engine.Step();
-        UnityEngine.Input.Type("\b");
+        Assert.Equal("ab_", Screen()[Screen().Length - 2]);
+        UnityEngine.Input.Type("\b\b" + new string('x', 35) + "yz");
         Engine.Run(0.05f);
-        Assert.Equal(new string('x', 35) + "_", Screen()[Screen().Length - 2]);
+        Assert.Equal(new string('x', 35) + "z_", Screen()[Screen().Length - 2]);
     }
 
     [Fact]
