@@ -94,7 +94,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float aspect = 16f / 9f;
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 

@@ -89,6 +89,16 @@ public static class Play
     }
 
     /// <summary>
+    /// Compares x, y and z, each to five decimals.
+    /// </summary>
+    public static void At(Vector3 expected, Vector3 actual)
+    {
+        Assert.Equal(expected.x, actual.x, 5);
+        Assert.Equal(expected.y, actual.y, 5);
+        Assert.Equal(expected.z, actual.z, 5);
+    }
+
+    /// <summary>
     /// Writes a save as SaveGame names it: unix seconds, sausage count, last solved level.
     /// </summary>
     public static void Save(int slot, long time, int count, string level, string text)

@@ -224,11 +224,11 @@ public class PlayTests
     {
         Play.Start("WorldExplore");
         Engine.Step();
-        Assert.Equal(new Vector3(0, -2.408858f, -60), Play.Find("sea").transform.position);
+        Play.At(new Vector3(0, -2.408858f, -60), Play.Find("sea").transform.position);
         Play.Find("player").transform.position = new Vector3(70, 0, 100);
         Engine.Run(0.05f);
-        Assert.Equal(new Vector3(70, 10, 90), Play.Find("Camera").transform.position);
-        Assert.Equal(new Vector3(60, -2.408858f, 60), Play.Find("sea").transform.position);
+        Play.At(new Vector3(70, 10, 90), Play.Find("Camera").transform.position);
+        Play.At(new Vector3(60, -2.408858f, 60), Play.Find("sea").transform.position);
     }
 
     [Fact]
@@ -242,7 +242,7 @@ public class PlayTests
         {
             Engine.Step();
             Assert.Equal(0, material.mainTextureOffset.y);
-            maxX = Mathf.Max(maxX, Mathf.Abs(material.mainTextureOffset.x));
+            maxX = Mathf.Max(maxX, System.Math.Abs(material.mainTextureOffset.x));
             Assert.InRange(palm.localRotation.w, (float)System.Math.Cos(5 * System.Math.PI / 180), 1);
         }
         Assert.InRange(maxX, 0.001f, 0.05f);
@@ -260,7 +260,7 @@ public class PlayTests
         Assert.Equal(0.1f, Time.timeScale);
         Assert.Null(Play.Find("hud"));
         Assert.False(Game().GetComponent<MapEditor>().enabled);
-        Assert.Equal(Play.Find("player").transform.position + Quaternion.AngleAxis(10, Vector3.up) * new Vector3(0, 6, -12), Play.Find("Camera").transform.position);
+        Play.At(Play.Find("player").transform.position + Quaternion.AngleAxis(10, Vector3.up) * new Vector3(0, 6, -12), Play.Find("Camera").transform.position);
         for (int i = 0; i < 392; i++)
         {
             Engine.Step();

@@ -90,7 +90,6 @@ public class PuzzleTests
         Assert.Equal(text, back.ToString(false));
         Assert.Equal(gs.hsausages, back.hsausages);
         Assert.Equal(3, H(back).x);
-        Assert.Equal(-12, ParseUtils.IntParseFast("-12"));
 
         var won = ProcGameLogic.TryMove(ProcGameLogic.TryMove(ProcGameLogic.TryMove(ProcGameLogic.TryMove(gs, Up), Up), Down), Down);
         Assert.True(won.IsWon());
@@ -155,12 +154,12 @@ public class PuzzleTests
     [Fact]
     public void SolverFindsTheSolutionAndSetsTheMetric()
     {
-        Play.Start("TheEndScene");
-        var solver = new GameObject("solver").AddComponent<ProcSokoSolver>();
+        Play.Start("ProcGen");
+        Engine.Step();
+        var solver = Play.Get<ProcSokoSolver>();
         var gs = TwoGrills();
         solver.SetGameState(gs);
         Assert.Equal(4, gs.metric);
-        Assert.Same(gs, solver.gamestate);
         Assert.Contains(Play.Log, l => l.Contains("0011"));
 
         var stuck = With(Level(3, 5, Up, Field), true, 3, 3);

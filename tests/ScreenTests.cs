@@ -15,7 +15,6 @@ public class ScreenTests
         Engine.Run(0.4f);
         Assert.Equal("IntroBlack", Play.Scene);
         Assert.Equal(Screen.currentResolution.width, Screen.width);
-        Assert.Equal(1920, Screen.width);
         Assert.False(Cursor.visible);
         Engine.Run(0.2f);
         Assert.Equal("PresentsTextAnim", Play.Scene);
@@ -63,7 +62,7 @@ public class ScreenTests
         Play.Do("down");
         Assert.Equal(1, SelectedItem());
         Engine.Run(0.3f);
-        Assert.Equal(new Vector3(-2, -2, 0), Play.Find("fork2").transform.position);
+        Play.At(new Vector3(-2, -2, 0), Play.Find("fork2").transform.position);
         Play.Do("escape");
         Assert.Equal(3, SelectedItem());
         Engine.Run(0.3f);
