@@ -122,14 +122,15 @@ public static class Commands
         {
             return "no field " + path[2];
         }
+        string text = words.Length > 1 ? words[1] : string.Empty;
         object value;
         try
         {
-            value = Convert.ChangeType(words.Length > 1 ? words[1] : string.Empty, type, CultureInfo.InvariantCulture);
+            value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
         catch (Exception)
         {
-            return "cannot read \"" + (words.Length > 1 ? words[1] : string.Empty) + "\" as " + type.Name;
+            return "cannot read \"" + text + "\" as " + type.Name;
         }
         if (field != null)
         {

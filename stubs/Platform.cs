@@ -142,7 +142,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Kept in memory for the run.</summary>
 	/// <summary>
 	/// Kept between runs in $HOME/.config/unity3d/prefs, one "key=value" a line: read on first use,
 	/// written on each SetInt.
