@@ -42,7 +42,7 @@ public class BirdTweets : MonoBehaviour {
 				yield return Yielders.GetSecondsFloat(3.24f);
 			}
 			if (fader.timeofday == 3 || fader.timeofday == 4) continue;
-			if (!game.gamestate.won) PlayRandomBirdSound();
+			if (game.gamestate != null && !game.gamestate.won) PlayRandomBirdSound();
 		}
 	}
 

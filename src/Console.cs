@@ -111,42 +111,42 @@ public class Console : MonoBehaviour {
 			l.Add("How did you determine that?"); moodset.Add(string.Empty);
 		}
 		if(currentbranch == "feelfrustrated") {
-		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":D") || response.Contains(":)") || response.Contains("sometimes") || response.Contains("maybe")) { 
+		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":d") || response.Contains(":)") || response.Contains("sometimes") || response.Contains("maybe")) { 
 				l.Add("If you weren't ever frustrated, what might you do right now that you aren't doing?"); moodset.Add(string.Empty); }
-		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("D:")) { 
+		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("d:")) { 
 				l.Add("What do you do in everyday life to prevent yourself being frustrated that you aren't doing in this level?"); moodset.Add(string.Empty); }
 		}
 
 		if(currentbranch == "feelsad") {
-		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":D") || response.Contains(":)") || response.Contains("sometimes") || response.Contains("maybe")) { 
+		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":d") || response.Contains(":)") || response.Contains("sometimes") || response.Contains("maybe")) { 
 				l.Add("What could you have done earlier that might have made things different now?"); moodset.Add(string.Empty); }
-		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("D:")) { 
+		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("d:")) { 
 				l.Add("What are you doing in your life that you're not following through on in the game?"); moodset.Add(string.Empty); }
 		}
 
 		if(currentbranch == "hint") {
-		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":D") || response.Contains(":)") || response.Contains("please")) {
+		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":d") || response.Contains(":)") || response.Contains("please")) {
 				// Tagged "hint" again, so another yes keeps the hint branch open.
 				l.Add("are you sure?"); moodset.Add("hint");
 				l.Add("If someone asked you for a hint to this level, what sort of hint might you give them?"); moodset.Add(string.Empty); }
-		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("D:")) { 
+		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("d:")) { 
 				l.Add("Ah, ok."); moodset.Add(string.Empty); }
 		}
 
 		if(currentbranch == "easiestlevel") {
-		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("D:")){
+		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("d:")){
 				l.Add("How might other people try to solve this level?"); moodset.Add(string.Empty); }
 		}
 
 		if(currentbranch == "cantsure") {
-		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":D") || response.Contains(":)")){
+		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":d") || response.Contains(":)")){
 				l.Add("That's interesting."); moodset.Add(string.Empty);
 				l.Add("It's good to be sure about things."); moodset.Add(string.Empty); }
-		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("D:")){
+		if(response.Contains("no") || response.Contains("nah") || response.Contains("nope") || response.Contains("na") || response.Contains("not") || response.Contains(":(") || response.Contains("d:")){
 				l.Add("What would you need to do to be sure?"); moodset.Add(string.Empty); }
 		}
 
-		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":D") || response.Contains(":)")) { 
+		if(response.Contains("yes") || response.Contains("yeah") || response.Contains("yip") || response.Contains("yea") || response.Contains("yah") || response.Contains(":d") || response.Contains(":)")) { 
 			l.Add("You seem quite positive."); moodset.Add(string.Empty);
 			l.Add("It's good to be sure about things."); moodset.Add(string.Empty); }
 		if(response.Contains("don't know") || response.Contains("dunno") || response.Contains("idk")) {
@@ -208,6 +208,7 @@ public class Console : MonoBehaviour {
 		}
 		if (toadd == "close") {
 			question = string.Empty;
+			AddString ("_");
 			// Deactivating stops this object's coroutines, and OnEnable clears booting when the
 			// object is shown again.
 			gameObject.SetActive (false);

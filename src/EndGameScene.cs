@@ -18,7 +18,7 @@ public class EndGameScene : MonoBehaviour
 		if(Time.timeSinceLevelLoad>0.2f)
 		{
 			if (ReInput.players.GetPlayer(0).GetButtonDown("Escape")
-			    || ReInput.players.GetPlayer(0).GetButton("action")
+			    || ReInput.players.GetPlayer(0).GetButtonDown("action")
 			    )
 			{
 				AutoFade.LoadLevel("TheEndScene", 0.5f);

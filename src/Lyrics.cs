@@ -57,7 +57,7 @@ public class Lyrics : MonoBehaviour
 		{
 			dots.SetActive(true);
 		}else{
-			dots.SetActive(true);
+			dots.SetActive(false);
 		}
 		// The last step that has already started, or -1 before the first offset.
 		var index = offsets.Length-1;

@@ -42,6 +42,7 @@ public class OptionsMenu : MonoBehaviour {
 		r = new Resolution();
 		r.width = Screen.width;
 		r.height = Screen.height;
+		r.refreshRate = Screen.currentResolution.refreshRate;
 		int minError = int.MaxValue;
 		for (int i = 0; i < resolutions.Length; i++)
 		{

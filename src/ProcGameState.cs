@@ -171,6 +171,7 @@ public class ProcGameState
         this.metric = other.metric;
         this.temp = other.temp;
         this.movehistory = other.movehistory;
+        this.generatedstring = string.Empty;
     }
 
     //---logic stuff ---------------------
@@ -200,8 +201,8 @@ public class ProcGameState
     //inefficient
     public string ToString(bool dynamiconly = false)
     {
-        // Only the dynamic form is cached. No member here clears the cache, so it stays correct
-        // only while the sausages and player are not changed after the first dynamic call.
+        // Only the dynamic form is cached. Only CopyFrom clears the cache, so otherwise it stays
+        // correct only while the sausages and player are not changed after the first dynamic call.
         if(dynamiconly && this.generatedstring.Length > 0)
         {
             return generatedstring;
@@ -724,7 +725,7 @@ public class ProcGameState
 
         //player facing wall
         
-        if (this.staticPart[forwardx + this.width * forwardy] == 3)
+        if (forwardx >= 0 && forwardy >= 0 && forwardx < this.width && forwardy < this.height && this.staticPart[forwardx + this.width * forwardy] == 3)
         {
             return false;
         }

@@ -150,6 +150,10 @@ public class ProcGenLevel : MonoBehaviour
             {
                 if(!yeven || !yodd)
                 {
+                    if(Input.GetKey(KeyCode.R))
+                    {
+                        yield break;
+                    }
                     Debug.Log("invalid bbq parity; looping to generate new level");
                     // Yielding spreads retries over frames instead of blocking one frame.
                     yield return null;
@@ -160,6 +164,10 @@ public class ProcGenLevel : MonoBehaviour
             {
                 if (!xeven || !xodd)
                 {
+                    if(Input.GetKey(KeyCode.R))
+                    {
+                        yield break;
+                    }
                     Debug.Log("invalid bbq parity; looping to generate new level");
                     yield return null;
                     continue;

@@ -44,6 +44,7 @@ public class RotateFilm : MonoBehaviour {
 				go.SetActive(true);
 			}
 			if(game.GetComponent<MapEditor>()!=null) {
+				game.GetComponent<MapEditor>().enabled = true;
 			}
 			Time.timeScale = 1f;
 			return;
@@ -51,6 +52,7 @@ public class RotateFilm : MonoBehaviour {
 
 		if(game.GetComponent<MapEditor>()!=null) {
 		}
+		Camera.main.GetComponent<CameraTrack>().enabled = false;
 
 		// Slowed time so the scene barely moves between captured frames.
 		Time.timeScale = 0.1f;

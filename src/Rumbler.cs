@@ -39,10 +39,10 @@ public class Rumbler : MonoBehaviour {
 	static bool InactivePad() {
 		Player p = ReInput.players.GetPlayer(0);
 		var time = Mathf.Min(new float[]{p.GetAxisTimeInactive("Horizontal"), p.GetAxisTimeInactive("Vertical"),
-		                                 p.GetButtonTimePressed("up"), p.GetButtonTimePressed("down"),
-		                                 p.GetButtonTimePressed("left"), p.GetButtonTimePressed("right"),
-		                                 p.GetButtonTimePressed("action"), p.GetButtonTimePressed("undo"), 
-		                                 p.GetButtonTimePressed("Escape")});
+		                                 p.GetButtonTimeUnpressed("up"), p.GetButtonTimeUnpressed("down"),
+		                                 p.GetButtonTimeUnpressed("left"), p.GetButtonTimeUnpressed("right"),
+		                                 p.GetButtonTimeUnpressed("action"), p.GetButtonTimeUnpressed("undo"), 
+		                                 p.GetButtonTimeUnpressed("Escape")});
 		// True only when every listed timer exceeds 5 seconds.
 		return time > 5f;
 	}

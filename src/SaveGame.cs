@@ -69,7 +69,7 @@ public class SaveGame : MonoBehaviour
 	public static long ToUnixTime(DateTime date)
 	{
 		var epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		return Convert.ToInt64((date - epoch).TotalSeconds);
+		return Convert.ToInt64((date.ToUniversalTime() - epoch).TotalSeconds);
 	}
 
 	public static void SaveToSlot(string leveldat, int sausagecount,string lastSolved)

@@ -29,4 +29,9 @@ public class WobbleOffsets : MonoBehaviour
             axes.y * (Mathf.PerlinNoise(t, 10) - 0.5f));
         mat.mainTextureOffset = offset + amount * addOffset;
     }
+
+    void OnDestroy()
+    {
+        Destroy(mat);
+    }
 }

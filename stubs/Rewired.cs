@@ -36,7 +36,7 @@ namespace Rewired
 			{
 				b.down = b.raw && !b.held;
 				b.held = b.raw;
-				b.timePressed = b.held && !b.down ? b.timePressed + seconds : 0;
+				b.timeUnpressed = b.held ? 0 : b.timeUnpressed + seconds;
 			}
 			foreach (var a in players.player.axes.Values)
 			{
@@ -67,7 +67,7 @@ namespace Rewired
 		internal sealed class ButtonState
 		{
 			public bool raw, held, down;
-			public float timePressed;
+			public float timeUnpressed;
 		}
 
 		internal sealed class AxisState
@@ -98,8 +98,8 @@ namespace Rewired
 		/// <summary>True in the frame the button went down.</summary>
 		public bool GetButtonDown(string action) { return Button(action).down; }
 
-		/// <summary>Seconds held; 0 while up.</summary>
-		public float GetButtonTimePressed(string action) { return Button(action).timePressed; }
+		/// <summary>Seconds since the button was last held; 0 while held.</summary>
+		public float GetButtonTimeUnpressed(string action) { return Button(action).timeUnpressed; }
 
 		public float GetAxis(string action) { return Axis(action).value; }
 

@@ -260,6 +260,7 @@ public class PlayTests
         Assert.Equal(0.1f, Time.timeScale);
         Assert.Null(Play.Find("hud"));
         Assert.False(Game().GetComponent<MapEditor>().enabled);
+        Assert.False(Play.Find("Camera").GetComponent<CameraTrack>().enabled);
         Play.At(Play.Find("player").transform.position + Quaternion.AngleAxis(10, Vector3.up) * new Vector3(0, 6, -12), Play.Find("Camera").transform.position);
         for (int i = 0; i < 392; i++)
         {
@@ -270,6 +271,7 @@ public class PlayTests
         Assert.Equal(1, Time.timeScale);
         Assert.NotNull(Play.Find("hud"));
         Assert.True(Play.Find("Camera").GetComponent<CameraTrack>().enabled);
+        Assert.True(Game().GetComponent<MapEditor>().enabled);
     }
 
     [Fact]

@@ -95,6 +95,11 @@ public class PuzzleTests
         Assert.True(won.IsWon());
         Assert.Equal(0, ProcGameState.Estimate(won));
         Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { H(won).cookeda_back, H(won).cookeda_front, H(won).cookedb_back, H(won).cookedb_front });
+        won.ToString(true);
+        won.CopyFrom(gs);
+        Assert.Equal(gs.ToString(true), won.ToString(true));
+
+        Assert.True(new ProcGameState("1,1,1,0,0,0,0,0,0,0,0").IsValid());
     }
 
     [Fact]

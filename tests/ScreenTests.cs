@@ -210,7 +210,7 @@ public class ScreenTests
     public void EndSceneWaitsThenGoesOn()
     {
         Play.Start("EndGameScene");
-        Play.Do("action", "wait 0.6");
+        Play.Do("hold action 1", "wait 0.6");
         Assert.Equal("EndGameScene", Play.Scene);
         Play.Do("action", "wait 0.6");
         Assert.Equal("TheEndScene", Play.Scene);

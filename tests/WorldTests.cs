@@ -16,13 +16,19 @@ public class WorldTests
     {
         Play.Start("TheEndScene");
         SaveGame.slot = 1;
+        // Stamped in a zone away from UTC, the name must still hold the unix seconds.
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+        TimeZoneInfo.ClearCachedData();
         SaveGame.SaveToSlot("cooked,2\n", 2, "grange");
+        Environment.SetEnvironmentVariable("TZ", zone);
+        TimeZoneInfo.ClearCachedData();
         Play.Save(1, 1600000000, 1, "crater_rim", "cooked,1\ncompleted,crater\n");
         var saves = SaveGame.AllSaves();
         Assert.Equal(2, saves.Count);
         Assert.Equal("crater_rim", saves[1600000000].lastSolved);
         Assert.Equal(new[] { "crater" }, saves[1600000000].gamestate.levelcompleted);
-        long now = SaveGame.ToUnixTime(DateTime.Now);
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         Assert.Equal(2, saves.Keys.Where(k => k != 1600000000).Select(k => saves[k].gamestate.sausagescooked).Single());
         Assert.InRange(saves.Keys.Max(), now - 5, now + 5);
         Assert.Equal("cooked,1\ncompleted,crater\n", SaveGame.LoadTimestamp(1600000000));
