@@ -228,13 +228,8 @@ public static class Scenes
         var credits = Obj("Credits", null, 0, -2, 10);
         credits.transform.localScale = new Vector3(6, 10, 0.1f);
         credits.AddComponent<Renderer>();
-        credits.AddComponent<TextMesh>().text = CreditsText();
+        credits.AddComponent<TextMesh>().text = ((TextAsset)Resources.Load("credits")).text;
         credits.AddComponent<Velocity>().velocity = new Vector3(0, 2, 0);
-    }
-
-    static string CreditsText()
-    {
-        return ((TextAsset)Resources.Load("credits")).text;
     }
 
     static void WorldExplore()
