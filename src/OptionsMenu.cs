@@ -73,7 +73,7 @@ public class OptionsMenu : MonoBehaviour {
 
 	string Selectify(string s)
 	{
-		var residit = new StringBuilder();
+		var result = new StringBuilder();
 		var i = 0;
 		foreach (var c in s)
 		{
@@ -81,9 +81,9 @@ public class OptionsMenu : MonoBehaviour {
 			// move along the text; an empty colors array would make this divide by zero.
 			var col = colors[(cycleIndex+i)%(colors.Length)];
 			i++;
-			residit.Append("<color=#"+col+"ff>"+c+"</color>");
+			result.Append("<color=#"+col+"ff>"+c+"</color>");
 		}
-		return residit.ToString();
+		return result.ToString();
 	}
 
 	bool selectAll;

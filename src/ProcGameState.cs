@@ -96,47 +96,47 @@ public class ProcGameState
     /// </summary>
     public ProcGameState(string sdat)
     {
-        var twoints = sdat.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(i => ParseUtils.IntParseFast(i)).ToArray();
+        var ints = sdat.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(i => ParseUtils.IntParseFast(i)).ToArray();
         int index = 0;
-        this.width = twoints[index];
+        this.width = ints[index];
         index++;
-        this.height = twoints[index];
+        this.height = ints[index];
         index++;
 
         this.staticPart = new int[this.width * this.height];
-        System.Array.Copy(twoints, index, this.staticPart, 0, this.staticPart.Length);
+        System.Array.Copy(ints, index, this.staticPart, 0, this.staticPart.Length);
         index += this.staticPart.Length;
 
-        int hsauslen = twoints[index];
+        int hsauslen = ints[index];
         index++;
 
         this.hsausages = new int[hsauslen];
-        System.Array.Copy(twoints, index, this.hsausages, 0, this.hsausages.Length);
+        System.Array.Copy(ints, index, this.hsausages, 0, this.hsausages.Length);
         index += this.hsausages.Length;
 
-        int vsauslen = twoints[index];
+        int vsauslen = ints[index];
         index++;
 
         this.vsausages = new int[vsauslen];
-        System.Array.Copy(twoints, index, this.vsausages, 0, this.vsausages.Length);
+        System.Array.Copy(ints, index, this.vsausages, 0, this.vsausages.Length);
         index += this.vsausages.Length;
 
-        this.px = twoints[index];
+        this.px = ints[index];
         index++;
 
-        this.py = twoints[index];
+        this.py = ints[index];
         index++;
 
-        this.pdir = twoints[index];
+        this.pdir = ints[index];
         index++;
 
-        this.sx = twoints[index];
+        this.sx = ints[index];
         index++;
 
-        this.sy = twoints[index];
+        this.sy = ints[index];
         index++;
 
-        this.sdir = twoints[index];
+        this.sdir = ints[index];
         index++;
     }
 
@@ -788,12 +788,12 @@ public class ProcGameState
 
         if(metric == 4 * (gs.vsausages.Length + gs.hsausages.Length) + 1)
         {
-            int ddif = gs.px - gs.sx;
-            int edif = gs.py - gs.sy;
-            int int1 = ddif * ddif + edif * edif;
-            if (int1 > 0)
+            int xdif = gs.px - gs.sx;
+            int ydif = gs.py - gs.sy;
+            int sqdist = xdif * xdif + ydif * ydif;
+            if (sqdist > 0)
             {
-                return int1;
+                return sqdist;
             }
             int d = gs.pdir - gs.sdir;
             return d * d;

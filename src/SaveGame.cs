@@ -173,10 +173,10 @@ public class SaveGame : MonoBehaviour
 		var info = new FileInfo(latestFile);
 		// Second underscore-separated field before the first dot; "1700000000_12_x.sav" gives
 		// "12".
-		var fname = info.Name.Split('.')[0].Split('_')[1];
+		var countStr = info.Name.Split('.')[0].Split('_')[1];
 		// The date comes from the file system creation time, not from the timestamp in the name.
 		date = info.CreationTime;
-	    return ParseUtils.IntParseFast(fname);
+	    return ParseUtils.IntParseFast(countStr);
 	}
 
 
@@ -213,12 +213,12 @@ public class SaveGame : MonoBehaviour
 		{
 			Directory.CreateDirectory (PersistentDataPath);
 		}
-		var paty = PersistentDataPath + "/Slot_" + slot;
-		if (!Directory.Exists(paty))
+		var path = PersistentDataPath + "/Slot_" + slot;
+		if (!Directory.Exists(path))
 		{
-			Directory.CreateDirectory (paty);
+			Directory.CreateDirectory (path);
 		}
-		return paty;
+		return path;
 	}
 
 	public static void DeleteSlot(int slot)

@@ -41,8 +41,8 @@ public class SaveSelect : MonoBehaviour {
 			} else {
 				Debug.Log("displaying"+sessionindex);
 				panels[i].SetActive(true);
-				long firestamp = keys[sessionindex];
-				SaveGame.SaveDat dat = saves[firestamp];
+				long timestamp = keys[sessionindex];
+				SaveGame.SaveDat dat = saves[timestamp];
 				GameState g = dat.gamestate;
 				sausagecounts[i].text = g.sausagescooked.ToString("000");
 				// lastSolved must be a valid island index in the current game's metagame or this

@@ -39,7 +39,7 @@ public class TitleScreen : MonoBehaviour {
 			cracklepoolindex = (cracklepoolindex+1)%sfx_crackle_pool.Length;
 		}
 	void GenerateCracklePool(){
-		GameObject cracolder = new GameObject("crackleholder");
+		GameObject crackleholder = new GameObject("crackleholder");
 		// Each source gets one random clip at creation, fixed for the scene.
 		sfx_crackle_pool = new AudioSource[10];
 		for (int i = 0; i < sfx_crackle_pool.Length; i++) {
@@ -55,7 +55,7 @@ public class TitleScreen : MonoBehaviour {
 
 			
 			crAsrc.clip = sfx_fire_crackles[UnityEngine.Random.Range(0,sfx_fire_crackles.Length)];
-			crackle.transform.parent = cracolder.transform;
+			crackle.transform.parent = crackleholder.transform;
 			sfx_crackle_pool[i] = crAsrc;
 		}
 	}
