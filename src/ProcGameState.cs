@@ -318,7 +318,7 @@ public class ProcGameState
             {
                 if (sausage.x == x || sausage.x + 1 == x)
                 {
-                    return new ProcEntDat { x = sausage.x, y = sausage.y, horizontal = true, index = i};;
+                    return new ProcEntDat { x = sausage.x, y = sausage.y, horizontal = true, index = i};
                 }
             }
         }

@@ -50,8 +50,6 @@ public class RotateFilm : MonoBehaviour {
 			return;
 		}
 
-		if(game.GetComponent<MapEditor>()!=null) {
-		}
 		Camera.main.GetComponent<CameraTrack>().enabled = false;
 
 		// Slowed time so the scene barely moves between captured frames.

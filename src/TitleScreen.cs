@@ -76,7 +76,7 @@ public class TitleScreen : MonoBehaviour {
 		forkpositions = forks.Select(f=>f.transform.position).ToArray();
 		sausagepositions = sausages.Select(s=>s.transform.position).ToArray();
 		UpdateSelect(true);
-		versiontext.text = "version\n"+1 + "." + 0 + "." + 2;
+		versiontext.text = "version\n1.0.2";
 	}
 	/// <summary>
 	/// Static, so the highlighted item survives reloading the title scene.
