@@ -155,11 +155,10 @@ public static class Scenes
         lyrics.reversedTitle = Clip("titlesong_reversed", 16.5f);
         lyrics.syllables = new GameObject[6];
         lyrics.syllables_highlighted = new GameObject[6];
-        string[] syllables = { "la", "la", "la", "la", "la", "la" };
         for (int i = 0; i < 6; i++)
         {
-            lyrics.syllables[i] = Text("syllable" + i, lyricsObject, syllables[i]).gameObject;
-            lyrics.syllables_highlighted[i] = Text("syllable" + i + "_lit", lyricsObject, syllables[i].ToUpperInvariant()).gameObject;
+            lyrics.syllables[i] = Text("syllable" + i, lyricsObject, "la").gameObject;
+            lyrics.syllables_highlighted[i] = Text("syllable" + i + "_lit", lyricsObject, "LA").gameObject;
         }
         lyrics.dots = Text("dots", lyricsObject, "...").gameObject;
         lyrics.forks = title.forks;
@@ -298,7 +297,7 @@ public static class Scenes
         console.creditsfile = (TextAsset)Resources.Load("credits");
         escmenu.console = consoleObject;
 
-        var player = Obj("player", null, 3, 1, 2);
+        Obj("player", null, 3, 1, 2);
         var camera = Obj("Camera", null, 3, 11, -8);
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraTrack>();

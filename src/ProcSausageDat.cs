@@ -17,7 +17,8 @@ public class ProcSausageDat
     }
 
     /// <summary>
-    /// Reverses ToInt: the low four bits of each nibble are the counters, the rest the cell index.
+    /// Reverses ToInt: the low sixteen bits are the four counters, four bits each, and the rest is
+    /// the cell index.
     /// </summary>
     public ProcSausageDat(int packed, ProcGameState gs)
     {

@@ -119,7 +119,7 @@ public class iTween : MonoBehaviour
 				t.localRotation = Quaternion.Euler(fade * Jitter()) * startRotation;
 				break;
 			case Kind.Punch:
-				t.position = from + to * (Mathf.Sin(f * 3.14159265f) * fade);
+				t.position = from + to * (Mathf.Sin(f * System.MathF.PI) * fade);
 				break;
 		}
 	}
